@@ -215,7 +215,7 @@ public class Worker : MonoBehaviour {
                             {
                                 this.RaschistkaStart(this.target);
                             }
-                            else if (wholeReachWayDist <= this.distToZaval)
+                            else if (wholeReachWayDist <= this.distToZaval && CommonActs.GetWayDist(this.way) / wholeReachWayDist <= 1.4f)
                             {
                                 float wholeWayDist = CommonActs.GetWayDist(this.way);
                                 float koef = wholeWayDist / wholeReachWayDist;

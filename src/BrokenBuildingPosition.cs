@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BrokenBuildingPosition : MonoBehaviour
+{
+    public GameObject brBuilding;
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class Mine : MonoBehaviour
+{
+    public int workersCount;
+
+    public void AddWorker()
+    {
+        this.workersCount++;
+    }
+}

@@ -1,0 +1,7 @@
+public class University : AbstractStateSwitcher
+{
+    public void OnWorkerArrivedOnBuildingPos(Worker worker)
+    {
+        this.OnWorkerArrivedToBuildingPosition(worker);
+    }
+}
