@@ -13,8 +13,7 @@ public abstract class AbstractStateSwitcher : MonoBehaviour
 
     private List<Waypoint2> GetPositions()
     {
-        return this.GetComponent<Waypoint2>().neighbors.FindAll(wp => wp.GetComponent<BrokenBuildingPosition>() != null
-            && wp.GetComponent<BrokenBuildingPosition>().brBuilding == this.gameObject);
+        return this.GetComponent<Waypoint2>().neighbors.FindAll(wp => wp.GetComponent<BrokenBuildingPosition>()?.brBuilding == this.gameObject);
     }
 
     public void OnWorkerArrived(Worker worker)
