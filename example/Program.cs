@@ -28,7 +28,7 @@ for (float time = 0; time < 60 && workers.Exists(w => w); time += Level.FrameTim
     foreach (Worker worker in workers)
     {
         string now = worker ? worker.status.ToString() : "gone from the level";
-        if (!told.ContainsKey(worker) || told[worker] != now)
+        if (told.GetValueOrDefault(worker) != now)
         {
             Console.WriteLine($"{time,6:0.00}s  {worker.name}: {now}");
             told[worker] = now;
@@ -36,7 +36,7 @@ for (float time = 0; time < 60 && workers.Exists(w => w); time += Level.FrameTim
     }
     foreach (AudioSource source in BaseAudioSystem.Instance.gameObject.GetComponents<AudioSource>())
     {
-        if (!heard.ContainsKey(source) && source.isPlaying || heard.ContainsKey(source) && heard[source] != source.isPlaying)
+        if (heard.GetValueOrDefault(source) != source.isPlaying)
         {
             Console.WriteLine($"{time,6:0.00}s  sound {source.clip.name}: {(source.isPlaying ? "plays" : "stopped")}");
             heard[source] = source.isPlaying;

@@ -64,7 +64,10 @@ public static class CommonActs
                 {
                     dist[neighbor] = newDist;
                     previous[neighbor] = wp;
-                    open.Add(neighbor);
+                    if (!open.Contains(neighbor))
+                    {
+                        open.Add(neighbor);
+                    }
                 }
             }
         }
