@@ -208,8 +208,7 @@ public class Worker : MonoBehaviour {
                         this.dist = this.CheckDist();
                         if (target.isBlock || target.isDirt)
                         {
-                            float wholeReachWayDist = float.MaxValue;
-                            wholeReachWayDist = Vector3.Distance(this.transform.position, this.target.transform.position);
+                            float wholeReachWayDist = Vector3.Distance(this.transform.position, this.target.transform.position);
 
                             if (this.nextWP == this.target && this.dist <= this.distToZaval)
                             {
@@ -217,12 +216,7 @@ public class Worker : MonoBehaviour {
                             }
                             else if (wholeReachWayDist <= this.distToZaval && CommonActs.GetWayDist(this.way) / wholeReachWayDist <= 1.4f)
                             {
-                                float wholeWayDist = CommonActs.GetWayDist(this.way);
-                                float koef = wholeWayDist / wholeReachWayDist;
-                                if (koef <= 1.4f)
-                                {
-                                    this.RaschistkaStart(this.target);
-                                }
+                                this.RaschistkaStart(this.target);
                             }
                             else if (this.dist <= this.distOfTouch)
                             {
@@ -727,7 +721,7 @@ public class Worker : MonoBehaviour {
     //получение расстояния до следующей точки
     private float CheckDist()
     {
-        return Vector3.Distance(transform.position, nextWP.transform.position); ;
+        return Vector3.Distance(transform.position, nextWP.transform.position);
     }
 
     //перемещение к цели
