@@ -527,7 +527,7 @@ public class Worker : MonoBehaviour {
 
     private void CameBack()
     {
-        Baza baza = this.baseWP.GetComponent("Baza") as Baza;
+        Baza baza = this.baseWP.GetComponent<Baza>();
         baza.SendMessage("WorkerIsBack", this);
         UnityEngine.Object.Destroy (this.gameObject);
     }
@@ -787,7 +787,7 @@ public class Worker : MonoBehaviour {
         Rigidbody rb = this.GetComponent<Rigidbody>();
 		if (!rb)
 		{
-			rb = (Rigidbody)this.gameObject.AddComponent("Rigidbody");
+			rb = this.gameObject.AddComponent<Rigidbody>();
 		}
         rb.useGravity = false;
         rb.mass = 100f;

@@ -52,12 +52,6 @@ namespace UnityEngine
             return (T)this.AddComponent(typeof(T));
         }
 
-        public Component AddComponent(string className)
-        {
-            return this.AddComponent(typeof(Component).Assembly.GetType("UnityEngine." + className)
-                ?? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(className)).First(t => t != null));
-        }
-
         private Component AddComponent(Type type)
         {
             Component component = (Component)Activator.CreateInstance(type);
@@ -72,11 +66,6 @@ namespace UnityEngine
         public T GetComponent<T>() where T : class
         {
             return this.components.OfType<T>().FirstOrDefault();
-        }
-
-        public Component GetComponent(string type)
-        {
-            return this.components.FirstOrDefault(c => c.GetType().Name == type);
         }
 
         public T[] GetComponents<T>() where T : class
@@ -135,7 +124,6 @@ namespace UnityEngine
         public Rigidbody rigidbody => this.gameObject.rigidbody;
 
         public T GetComponent<T>() where T : class => this.gameObject.GetComponent<T>();
-        public Component GetComponent(string type) => this.gameObject.GetComponent(type);
         public T GetComponentInChildren<T>() where T : class => this.gameObject.GetComponentInChildren<T>();
         public void SendMessage(string methodName, object value = null) => this.gameObject.SendMessage(methodName, value);
         public void SendMessageUpwards(string methodName, object value = null) => this.gameObject.SendMessageUpwards(methodName, value);
