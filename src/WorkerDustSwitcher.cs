@@ -3,7 +3,7 @@ using UnityEngine;
 public class WorkerDustSwitcher : MonoBehaviour {
 
     private Worker worker;
-    private new ParticleEmitter emitter;
+    private ParticleEmitter emitter;
     public float minEmission = 0.5f;
     public float maxEmission = 2.0f;
 	// Use this for initialization
